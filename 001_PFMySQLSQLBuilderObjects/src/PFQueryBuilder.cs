@@ -95,7 +95,7 @@ namespace PFMySQLSQLBuilderObjects
 
             switch (dbPlat)
             {
-                case DatabasePlatform.mySQL:
+                case PFDataAccessObjects.DatabasePlatform.mySQL:
                     {
                         qbPlat = QueryBuilderDatabasePlatform.mySQL;
                         break;

@@ -44,13 +44,13 @@ namespace PFRandomDataProcessor {
 		}
 
 		/// <summary>
-		/// This reads and returns a RandomAddressLine1, so the file's root element must match that
+		/// This reads and returns a RandomAddressLine2, so the file's root element must match that
 		/// type or Deserialize throws.
 		/// </summary>
-		public static RandomAddressLine1 LoadFromXmlFile(string filePath) {
-			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine1));
+		public static RandomAddressLine2 LoadFromXmlFile(string filePath) {
+			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine2));
 			TextReader textReader = new StreamReader(filePath);
-			RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(textReader);
+			RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(textReader);
 			textReader.Close();
 			return thec;
 		}
@@ -225,13 +225,13 @@ namespace PFRandomDataProcessor {
 		}
 
 		/// <summary>
-		/// This deserializes as RandomAddressLine1, so the string's root element must match that
+		/// This deserializes as RandomAddressLine2, so the string's root element must match that
 		/// type or Deserialize throws.
 		/// </summary>
-		public static RandomAddressLine1 LoadFromXmlString(string xmlString) {
-			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine1));
+		public static RandomAddressLine2 LoadFromXmlString(string xmlString) {
+			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine2));
 			StringReader strReader = new StringReader(xmlString);
-			RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(strReader);
+			RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(strReader);
 			strReader.Close();
 			return thec;
 		}
