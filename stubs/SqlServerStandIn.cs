@@ -3,7 +3,7 @@
 // errors) for System.Data.SqlClient. It keeps its tables in memory in DataTables and runs one
 // statement a batch: CREATE TABLE, INSERT, SELECT (columns, * or count(*)), UPDATE and DELETE,
 // with the WHERE and ORDER BY text handed to DataTable.Select.
-// Start: mono SqlServerStandIn.exe PORT
+// Start: mono SqlServerStandIn.exe PORT [SCRIPT.sql ...], for example with 005_PFTaskObjects/Tasks.sql.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -41,6 +41,11 @@ namespace SqlServerStandIn
         public static void Main(string[] args)
         {
             TdsServer server = new TdsServer(int.Parse(args[0]));
+            // Any further arguments are SQL script files, run before the first client comes.
+            for (int i = 1; i < args.Length; i++)
+            {
+                server.RunBatch(File.ReadAllText(args[i]));
+            }
             server.Start();
             Console.WriteLine("SQL Server stand-in listening on 127.0.0.1," + server.Port.ToString());
             Thread.Sleep(Timeout.Infinite);
