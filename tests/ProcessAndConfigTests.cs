@@ -44,6 +44,17 @@ namespace PFLibraries.Tests
         }
 
         [Fact]
+        public void RunDrainsOutputAndErrorLargerThanAPipeBuffer()
+        {
+            PFProcess process = ShellProcess("seq 50000 1>&2; seq 50000");
+            process.MaxProcessRunSeconds = 10;
+            process.Run();
+            Assert.DoesNotContain("exceeding", process.ProcessMessages);
+            Assert.Equal(0, process.ProcessExitCode);
+            Assert.EndsWith("50000\n", process.ProcessMessages);
+        }
+
+        [Fact]
         public void ConfigValueOrDefault()
         {
             Assert.Equal("from the test config", AppConfig.GetStringValueFromConfigFile("TestSetting", "default"));

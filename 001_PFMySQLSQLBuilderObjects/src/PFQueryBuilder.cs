@@ -137,6 +137,7 @@ namespace PFMySQLSQLBuilderObjects
                 returnQueryText = queryText;
             }
 
+            qbForm.Dispose();
             qbForm = null;
             return returnQueryText;
 

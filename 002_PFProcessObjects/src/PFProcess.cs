@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace PFProcessObjects
 {
@@ -22,7 +23,8 @@ namespace PFProcessObjects
         private StringBuilder _msg = new StringBuilder();
 
         /// <summary>
-        /// A single Process is created with the object and reused by every call to Run.
+        /// A single Process is created with the object and reused by every call to Run; each Run
+        /// closes it at the end, which releases the handle of the process it ran.
         /// </summary>
         private Process oProcess = new Process();
 
@@ -174,6 +176,10 @@ namespace PFProcessObjects
             oProcess.StartInfo.RedirectStandardError = _redirectStandardError;
             oProcess.StartInfo.RedirectStandardInput = _redirectStandardInput;
             oProcess.Start();
+            // Both pipes are read while the process runs, so a process that writes more than a
+            // pipe buffer holds is not blocked waiting for the reader.
+            Task<string> outputText = _redirectStandardOutput ? oProcess.StandardOutput.ReadToEndAsync() : null;
+            Task<string> errorText = _redirectStandardError ? oProcess.StandardError.ReadToEndAsync() : null;
             
             iStartDate = DateTime.Now;
 
@@ -197,19 +203,33 @@ namespace PFProcessObjects
                             oThread.ThreadState == System.Diagnostics.ThreadState.Wait &&
                             oThread.WaitReason == ThreadWaitReason.LpcReply)
                         {
-                            // Kill may be reached more than once in one pass if several threads
-                            // are found waiting.
-                            oProcess.Kill();
-                            bWaitingForUserInput = true;
+                            // The first waiting thread found ends the process; a process that
+                            // exits between the check and the kill was not stopped by this.
+                            try
+                            {
+                                oProcess.Kill();
+                                bWaitingForUserInput = true;
+                            }
+                            catch (InvalidOperationException)
+                            {
+                            }
+                            break;
                         }
                     }
                 }
 
                 //Check if max process runtime exceeded.
-                if (iRunTime.TotalMilliseconds > iMaxRunTimeMs && iMaxRunTimeMs > 0)
+                if (!bWaitingForUserInput && iRunTime.TotalMilliseconds > iMaxRunTimeMs && iMaxRunTimeMs > 0)
                 {
-                    oProcess.Kill();
-                    bExceededMaxRunTime = true;
+                    // Kill throws when the process has exited since HasExited was checked.
+                    try
+                    {
+                        oProcess.Kill();
+                        bExceededMaxRunTime = true;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
                 }
                 Thread.Sleep(1000);
             }
@@ -232,11 +252,11 @@ namespace PFProcessObjects
                 _msg.Append(Environment.NewLine);
             }
 
-            // Output is read fully before error, so a process that fills its error pipe while
-            // output is still open can block this read.
+            // Output and error were read while the process ran; each text is complete once the
+            // process closes that stream.
             if (_redirectStandardOutput)
             {
-                _msg.Append(oProcess.StandardOutput.ReadToEnd());
+                _msg.Append(outputText.Result);
                 // A single space separates output from error text, whether or not either one is
                 // empty.
                 _msg.Append(" ");
@@ -244,7 +264,7 @@ namespace PFProcessObjects
 
             if (_redirectStandardError)
             {
-                _msg.Append(oProcess.StandardError.ReadToEnd());
+                _msg.Append(errorText.Result);
             }
 
             _processMessages = _msg.ToString();
@@ -253,6 +273,7 @@ namespace PFProcessObjects
             // streams keeps Run blocked here with no time limit.
             oProcess.WaitForExit();
             _processExitCode = oProcess.ExitCode;
+            oProcess.Close();
 
             // Elapsed time covers reading the output as well, so it can be longer than the
             // process's own run time.

@@ -105,11 +105,11 @@ namespace PFRandomDataProcessor {
             // XmlSerializer writes only public read/write properties and fields. Country and the
             // five lists round-trip through XML; _msg does not.
             XmlSerializer xml = new XmlSerializer(typeof(LocationSelectionCriteria));
-            // StreamWriter creates the file or overwrites an existing one. If Serialize throws,
-            // Close is never reached and the file stays open until the writer is finalized.
-            TextWriter txt = new StreamWriter(filePath);
-            xml.Serialize(txt, this);
-            txt.Close();
+            // StreamWriter creates the file or overwrites an existing one; the using block closes
+            // it even if Serialize throws.
+            using (TextWriter txt = new StreamWriter(filePath)) {
+                xml.Serialize(txt, this);
+            }
         }
         /// <summary>
         /// This static method will load and return a 
@@ -120,12 +120,11 @@ namespace PFRandomDataProcessor {
         /// <returns></returns>
         public static LocationSelectionCriteria LoadFromXmlFile(string filePath) {
             XmlSerializer _xml = new XmlSerializer(typeof(LocationSelectionCriteria));
-            // If Deserialize throws on malformed XML, Close is skipped and the file handle stays
-            // open until the reader is finalized.
-            TextReader _txtReader = new StreamReader(filePath);
-            LocationSelectionCriteria _dataInputSettings = (LocationSelectionCriteria)_xml.Deserialize(_txtReader);
-            _txtReader.Close();
-            return _dataInputSettings;
+            // The using block closes the file even if Deserialize throws on malformed XML.
+            using (TextReader _txtReader = new StreamReader(filePath)) {
+                LocationSelectionCriteria _dataInputSettings = (LocationSelectionCriteria)_xml.Deserialize(_txtReader);
+                return _dataInputSettings;
+            }
         }
         #endregion
         #region Public Methods

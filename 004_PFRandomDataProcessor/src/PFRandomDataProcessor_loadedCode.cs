@@ -70,10 +70,12 @@ namespace PFRandomDataProcessor
         public void SaveToXmlFile(string filePath)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(RandomPersonName));
-            TextWriter textWriter = new StreamWriter(filePath);
-            serializer.Serialize(textWriter, this);
-            // Close flushes the buffered XML to disk; without it the file can be left truncated.
-            textWriter.Close();
+            // Closing at the end of the using block flushes the buffered XML to disk, and closes
+            // the file even if Serialize throws.
+            using (TextWriter textWriter = new StreamWriter(filePath))
+            {
+                serializer.Serialize(textWriter, this);
+            }
         }
 
         /// <summary>
@@ -83,10 +85,11 @@ namespace PFRandomDataProcessor
         public static RandomPersonName LoadFromXmlFile(string filePath)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(RandomPersonName));
-            TextReader textReader = new StreamReader(filePath);
             RandomPersonName obj;
-            obj = (RandomPersonName)serializer.Deserialize(textReader);
-            textReader.Close();
+            using (TextReader textReader = new StreamReader(filePath))
+            {
+                obj = (RandomPersonName)serializer.Deserialize(textReader);
+            }
             return obj;
         }
 
@@ -409,19 +412,21 @@ namespace PFRandomDataProcessor
         public void SaveToXmlFile(string filePath)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(RandomBusinessName));
-            TextWriter textWriter = new StreamWriter(filePath);
-            serializer.Serialize(textWriter, this);
-            // Close flushes the buffered XML to disk.
-            textWriter.Close();
+            // Closing at the end of the using block flushes the buffered XML to disk.
+            using (TextWriter textWriter = new StreamWriter(filePath))
+            {
+                serializer.Serialize(textWriter, this);
+            }
         }
 
         public static RandomBusinessName LoadFromXmlFile(string filePath)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(RandomBusinessName));
-            TextReader textReader = new StreamReader(filePath);
             RandomBusinessName obj;
-            obj = (RandomBusinessName)serializer.Deserialize(textReader);
-            textReader.Close();
+            using (TextReader textReader = new StreamReader(filePath))
+            {
+                obj = (RandomBusinessName)serializer.Deserialize(textReader);
+            }
             return obj;
         }
 

@@ -33,26 +33,26 @@ namespace PFRandomDataProcessor {
 		}
 
 		/// <summary>
-		/// The file at filePath is created or overwritten. Close flushes the writer, so the file is
+		/// The file at filePath is created or overwritten. Closing flushes the writer, so the file is
 		/// complete only after this returns normally.
 		/// </summary>
 		public void SaveToXmlFile(string filePath) {
 			XmlSerializer serializer = new XmlSerializer(typeof (RandomAddressLine1));
-			TextWriter textWriter = new StreamWriter(filePath);
-			serializer.Serialize(textWriter, this);
-			textWriter.Close();
+			using (TextWriter textWriter = new StreamWriter(filePath)) {
+				serializer.Serialize(textWriter, this);
+			}
 		}
 
 		/// <summary>
-		/// The file must hold XML written for this type. Anything else makes Deserialize throw
-		/// before the reader is closed.
+		/// The file must hold XML written for this type. Anything else makes Deserialize throw;
+		/// the reader is closed either way.
 		/// </summary>
 		public static RandomAddressLine1 LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine1));
-			TextReader textReader = new StreamReader(filePath);
-			RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(textReader);
-			textReader.Close();
-			return thec;
+			using (TextReader textReader = new StreamReader(filePath)) {
+				RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(textReader);
+				return thec;
+			}
 		}
 
 		public override string ToString() {

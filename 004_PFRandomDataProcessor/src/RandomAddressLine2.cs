@@ -33,14 +33,14 @@ namespace PFRandomDataProcessor {
 		}
 
 		/// <summary>
-		/// The file at filePath is created or overwritten. Close flushes the writer, so the file is
+		/// The file at filePath is created or overwritten. Closing flushes the writer, so the file is
 		/// complete only after this returns normally.
 		/// </summary>
 		public void SaveToXmlFile(string filePath) {
 			XmlSerializer serializer = new XmlSerializer(typeof (RandomAddressLine2));
-			TextWriter textWriter = new StreamWriter(filePath);
-			serializer.Serialize(textWriter, this);
-			textWriter.Close();
+			using (TextWriter textWriter = new StreamWriter(filePath)) {
+				serializer.Serialize(textWriter, this);
+			}
 		}
 
 		/// <summary>
@@ -49,10 +49,10 @@ namespace PFRandomDataProcessor {
 		/// </summary>
 		public static RandomAddressLine2 LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine2));
-			TextReader textReader = new StreamReader(filePath);
-			RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(textReader);
-			textReader.Close();
-			return thec;
+			using (TextReader textReader = new StreamReader(filePath)) {
+				RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(textReader);
+				return thec;
+			}
 		}
 
 		public override string ToString() {

@@ -314,13 +314,11 @@ namespace PFRandomDataProcessor {
       // type and not of a derived type.
       XmlSerializer mySerializer = new XmlSerializer(typeof(RandomBooleanDataRequest));
 
-      // To write to a file, create a StreamWriter object.
-      TextWriter myWriter = new StreamWriter(filePath);
-
-      // If Serialize throws, Close is never reached and the file handle stays open until the
-      // writer is finalized.
-      mySerializer.Serialize(myWriter, this);
-        myWriter.Close();
+      // To write to a file, create a StreamWriter object; the using block closes it even if
+      // Serialize throws.
+      using (TextWriter myWriter = new StreamWriter(filePath)) {
+        mySerializer.Serialize(myWriter, this);
+      }
     }
     
     /// <summary>
@@ -338,28 +336,26 @@ namespace PFRandomDataProcessor {
       // carrying a DOCTYPE fails to load and external entities are never fetched.
       XmlSerializer xmlSerializer = new XmlSerializer(typeof(RandomBooleanDataRequest));
 
-      // To read the file, create a StreamReader.
-      TextReader xmlReader = new StreamReader(filePath);
+      // To read the file, create a StreamReader; the using block closes it even if Deserialize
+      // throws on a malformed file.
+      using (TextReader xmlReader = new StreamReader(filePath)) {
 
-      //  Do not process DTDs or resolve external entities.
-      System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
-      // Prohibit makes the reader throw on any DTD rather than silently skipping it.
-      readerSettings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
-      readerSettings.XmlResolver = null;
-      // XmlReader.Create wraps the StreamReader, and the closing step below closes that underlying
-      // reader rather than the wrapper.
-      System.Xml.XmlReader safeReader = System.Xml.XmlReader.Create(xmlReader, readerSettings);
+        //  Do not process DTDs or resolve external entities.
+        System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
+        // Prohibit makes the reader throw on any DTD rather than silently skipping it.
+        readerSettings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
+        readerSettings.XmlResolver = null;
+        // XmlReader.Create wraps the StreamReader, and the using block closes that underlying
+        // reader rather than the wrapper.
+        System.Xml.XmlReader safeReader = System.Xml.XmlReader.Create(xmlReader, readerSettings);
 
-      // Call the Deserialize method and cast to the object type.
-      RandomBooleanDataRequest localRequest =  (RandomBooleanDataRequest)xmlSerializer.Deserialize(safeReader);
+        // Call the Deserialize method and cast to the object type.
+        RandomBooleanDataRequest localRequest =  (RandomBooleanDataRequest)xmlSerializer.Deserialize(safeReader);
 
-      // Reached only when Deserialize succeeds; a malformed file throws before this line and
-      // leaves the StreamReader open.
-      xmlReader.Close();
-
-      // Elements missing from the file keep the constructor and field-initializer defaults, such
-      // as 1000 items and a 50 percent true rate.
-      return localRequest;
+        // Elements missing from the file keep the constructor and field-initializer defaults, such
+        // as 1000 items and a 50 percent true rate.
+        return localRequest;
+      }
     }
     
     

@@ -146,12 +146,11 @@ namespace PFRandomDataProcessor {
 
       XmlSerializer mySerializer = new XmlSerializer(typeof(RandomBytesDataRequest));
 
-      // To write to a file, create a StreamWriter object.
-      TextWriter myWriter = new StreamWriter(filePath);
-
-      // An exception during Serialize skips Close and leaves the output file open.
-      mySerializer.Serialize(myWriter, this);
-        myWriter.Close();
+      // To write to a file, create a StreamWriter object; the using block closes it even if
+      // Serialize throws.
+      using (TextWriter myWriter = new StreamWriter(filePath)) {
+        mySerializer.Serialize(myWriter, this);
+      }
     }
     
     /// <summary>
@@ -167,25 +166,24 @@ namespace PFRandomDataProcessor {
       
       XmlSerializer xmlSerializer = new XmlSerializer(typeof(RandomBytesDataRequest));
 
-      // To read the file, create a StreamReader.
-      TextReader xmlReader = new StreamReader(filePath);
+      // To read the file, create a StreamReader; the using block closes it even if Deserialize
+      // throws.
+      using (TextReader xmlReader = new StreamReader(filePath)) {
 
-      //  Do not process DTDs or resolve external entities.
-      System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
-      // Any DOCTYPE in the input makes loading throw instead of being processed.
-      readerSettings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
-      readerSettings.XmlResolver = null;
-      System.Xml.XmlReader safeReader = System.Xml.XmlReader.Create(xmlReader, readerSettings);
+        //  Do not process DTDs or resolve external entities.
+        System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
+        // Any DOCTYPE in the input makes loading throw instead of being processed.
+        readerSettings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
+        readerSettings.XmlResolver = null;
+        System.Xml.XmlReader safeReader = System.Xml.XmlReader.Create(xmlReader, readerSettings);
 
-      // Call the Deserialize method and cast to the object type.
-      RandomBytesDataRequest localRequest =  (RandomBytesDataRequest)xmlSerializer.Deserialize(safeReader);
+        // Call the Deserialize method and cast to the object type.
+        RandomBytesDataRequest localRequest =  (RandomBytesDataRequest)xmlSerializer.Deserialize(safeReader);
 
-      // Skipped if Deserialize throws, which leaves the StreamReader open.
-      xmlReader.Close();
-
-      // Elements absent from the file keep their defaults, such as empty array lengths and 1000
-      // items.
-      return localRequest;
+        // Elements absent from the file keep their defaults, such as empty array lengths and 1000
+        // items.
+        return localRequest;
+      }
     }
     
     

@@ -108,11 +108,12 @@ namespace PFRandomDataProcessor
             XmlSerializer Serializer =
                 new XmlSerializer(typeof(RandomLocation));
             // StreamWriter creates the file or overwrites an existing one at this path.
-            TextWriter writer = new StreamWriter(filePath);
-            Serializer.Serialize(writer, this);
-            // Closing the writer flushes the buffered XML to disk, and without it the file can be
-            // left incomplete.
-            writer.Close();
+            // Closing the writer at the end of the using block flushes the buffered XML to disk,
+            // and closes the file even if Serialize throws.
+            using (TextWriter writer = new StreamWriter(filePath))
+            {
+                Serializer.Serialize(writer, this);
+            }
 
         }
 
@@ -121,17 +122,15 @@ namespace PFRandomDataProcessor
             // Create an instance of the classtype to deserialize
             XmlSerializer Serializer = new XmlSerializer(typeof(RandomLocation));
 
-            // Create text reader to read file
-            TextReader reader = new StreamReader(filePath);
+            // Create text reader to read file; the using block closes it even if Deserialize throws.
+            using (TextReader reader = new StreamReader(filePath))
+            {
+                // Create an instance of classtype using Deserialize method to convert
+                // XML to an object.
+                RandomLocation returnValue = (RandomLocation)Serializer.Deserialize(reader);
 
-            // Create an instance of classtype using Deserialize method to convert
-            // XML to an object.
-            RandomLocation returnValue = (RandomLocation)Serializer.Deserialize(reader);
-
-            // The reader is closed only after Deserialize has read the whole document.
-            reader.Close();
-
-            return returnValue;
+                return returnValue;
+            }
 
         }
 

@@ -38,26 +38,26 @@ namespace PFRandomDataProcessor {
 		}
 
 		/// <summary>
-		/// The file at filePath is created or overwritten. Close flushes the writer, so the file is
+		/// The file at filePath is created or overwritten. Closing flushes the writer, so the file is
 		/// complete only after this returns normally.
 		/// </summary>
 		public void SaveToXmlFile(string filePath) {
 			XmlSerializer serializer = new XmlSerializer(typeof (RandomPersonDemographics));
-			TextWriter textWriter = new StreamWriter(filePath);
-			serializer.Serialize(textWriter, this);
-			textWriter.Close();
+			using (TextWriter textWriter = new StreamWriter(filePath)) {
+				serializer.Serialize(textWriter, this);
+			}
 		}
 
 		/// <summary>
-		/// The file must hold XML written for this type. Anything else makes Deserialize throw
-		/// before the reader is closed.
+		/// The file must hold XML written for this type. Anything else makes Deserialize throw;
+		/// the reader is closed either way.
 		/// </summary>
 		public static RandomPersonDemographics LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomPersonDemographics));
-			TextReader textReader = new StreamReader(filePath);
-			RandomPersonDemographics thec = (RandomPersonDemographics) deserializer.Deserialize(textReader);
-			textReader.Close();
-			return thec;
+			using (TextReader textReader = new StreamReader(filePath)) {
+				RandomPersonDemographics thec = (RandomPersonDemographics) deserializer.Deserialize(textReader);
+				return thec;
+			}
 		}
 
 		/// <summary>

@@ -206,11 +206,12 @@ namespace PFTaskObjects
         {
 
             XmlSerializer serializer = new XmlSerializer(typeof(PFTask));
-            // StreamWriter overwrites any existing file. If Serialize throws, Close is not reached
-            // and the file handle stays open until finalization.
-            TextWriter textWriter = new StreamWriter(filePath);
-            serializer.Serialize(textWriter, this);
-            textWriter.Close();
+            // StreamWriter overwrites any existing file; the using block closes it even if
+            // Serialize throws.
+            using (TextWriter textWriter = new StreamWriter(filePath))
+            {
+                serializer.Serialize(textWriter, this);
+            }
         }
 
         public void SaveToDatabase(string connectionString)
@@ -223,59 +224,65 @@ namespace PFTaskObjects
             
             taskDatabase.ConnectionString = connectionString;
             taskDatabase.OpenConnection();
-
-
-            //see if it exists
-
-            sqlQuery = _taskDefinitionsIfTaskExistsSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
-            // The count query returns a single row holding count(*); only its first column is
-            // read, so an override of TaskDefinitionsIfTaskExistsSQL must keep the count as column
-            // 0 and as an int.
-            myDataReader = taskDatabase.RunQueryDataReader(sqlQuery, CommandType.Text);
-
-            rowCount = 0;
-            while (myDataReader.Read())
-            {
-                rowCount = myDataReader.GetInt32(0);
-                break;
-            }
-            myDataReader.Close();
-
-
-
-            // Any nonzero count takes the update path, so duplicate rows under one name are all
-            // overwritten together rather than causing a second insert.
-            if (rowCount > 0)
-            {
-                // Quotes are doubled because the value is placed inside a quoted SQL literal; for
-                // example O'Brien becomes O''Brien, which SQL Server reads back as O'Brien.
-                sqlQuery = _taskDefinitionsUpdateSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
-                // The task name is substituted before the XML, so a task name that itself contains
-                // the text <taskobject> would be replaced by the XML as well.
-                sqlQuery = sqlQuery.Replace("<taskobject>", EscapeSqlValue(this.ToXmlString()));
-                taskDatabase.RunNonQuery(sqlQuery, CommandType.Text);
-            }
-            else
+            try
             {
 
-                sqlQuery = _taskDefinitionsInsertSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
-                sqlQuery = sqlQuery.Replace("<taskobject>", EscapeSqlValue(this.ToXmlString()));
-                taskDatabase.RunNonQuery(sqlQuery, CommandType.Text);
-            }
 
-            taskDatabase.CloseConnection();
+                //see if it exists
+
+                sqlQuery = _taskDefinitionsIfTaskExistsSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
+                // The count query returns a single row holding count(*); only its first column is
+                // read, so an override of TaskDefinitionsIfTaskExistsSQL must keep the count as column
+                // 0 and as an int.
+                myDataReader = taskDatabase.RunQueryDataReader(sqlQuery, CommandType.Text);
+
+                rowCount = 0;
+                while (myDataReader.Read())
+                {
+                    rowCount = myDataReader.GetInt32(0);
+                    break;
+                }
+                myDataReader.Close();
+
+
+
+                // Any nonzero count takes the update path, so duplicate rows under one name are all
+                // overwritten together rather than causing a second insert.
+                if (rowCount > 0)
+                {
+                    // Quotes are doubled because the value is placed inside a quoted SQL literal; for
+                    // example O'Brien becomes O''Brien, which SQL Server reads back as O'Brien.
+                    sqlQuery = _taskDefinitionsUpdateSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
+                    // The task name is substituted before the XML, so a task name that itself contains
+                    // the text <taskobject> would be replaced by the XML as well.
+                    sqlQuery = sqlQuery.Replace("<taskobject>", EscapeSqlValue(this.ToXmlString()));
+                    taskDatabase.RunNonQuery(sqlQuery, CommandType.Text);
+                }
+                else
+                {
+
+                    sqlQuery = _taskDefinitionsInsertSQL.Replace("<taskname>", EscapeSqlValue(TaskName));
+                    sqlQuery = sqlQuery.Replace("<taskobject>", EscapeSqlValue(this.ToXmlString()));
+                    taskDatabase.RunNonQuery(sqlQuery, CommandType.Text);
+                }
+            }
+            finally
+            {
+                // Closing the connection also closes a reader left open by an exception.
+                taskDatabase.CloseConnection();
+            }
             return;
         }
         public static PFTask LoadFromXmlFile(string filePath)
         {
 
             XmlSerializer deserializer = new XmlSerializer(typeof(PFTask));
-            // The stream is closed only after a successful Deserialize; a malformed file leaves it
-            // open until finalization.
-            TextReader textReader = new StreamReader(filePath);
-            PFTask obj = (PFTask)deserializer.Deserialize(textReader);
-            textReader.Close();
-            return obj;
+            // The using block closes the stream even if Deserialize throws on a malformed file.
+            using (TextReader textReader = new StreamReader(filePath))
+            {
+                PFTask obj = (PFTask)deserializer.Deserialize(textReader);
+                return obj;
+            }
         }
 
         public static PFTask LoadFromDatabase(string connectionString, string taskName)
@@ -292,25 +299,31 @@ namespace PFTaskObjects
             
             database.ConnectionString = connectionString;
             database.OpenConnection();
+            try
+            {
 
-            //used instance value because this is a static method
-            sqlQuery = classObj._taskDefinitionsSelectTaskSQL.Replace("<taskname>", EscapeSqlValue(taskName));
-            // Only the first row is used; if several rows share the name, the rest are ignored.
-            // When no row matches, the method returns null rather than throwing.
-            myDataReader = database.RunQueryDataReader(sqlQuery, CommandType.Text);
+                //used instance value because this is a static method
+                sqlQuery = classObj._taskDefinitionsSelectTaskSQL.Replace("<taskname>", EscapeSqlValue(taskName));
+                // Only the first row is used; if several rows share the name, the rest are ignored.
+                // When no row matches, the method returns null rather than throwing.
+                myDataReader = database.RunQueryDataReader(sqlQuery, CommandType.Text);
 
      
-            while (myDataReader.Read())
-            {
-                // Column 0 must hold the serialized XML produced by ToXmlString; a NULL in that
-                // column makes GetString throw.
-                readerValue = myDataReader.GetString(0);
-                task = PFTask.LoadFromXmlString(readerValue);
-                break;
+                while (myDataReader.Read())
+                {
+                    // Column 0 must hold the serialized XML produced by ToXmlString; a NULL in that
+                    // column makes GetString throw.
+                    readerValue = myDataReader.GetString(0);
+                    task = PFTask.LoadFromXmlString(readerValue);
+                    break;
+                }
+                myDataReader.Close();
             }
-            myDataReader.Close();
-
-            database.CloseConnection();
+            finally
+            {
+                // Closing the connection also closes a reader left open by an exception.
+                database.CloseConnection();
+            }
             return task;
         }
 
