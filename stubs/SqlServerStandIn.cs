@@ -3,7 +3,7 @@
 // errors) for System.Data.SqlClient. It keeps its tables in memory in DataTables and runs one
 // statement a batch: CREATE TABLE, INSERT, SELECT (columns, * or count(*)), UPDATE and DELETE,
 // with the WHERE and ORDER BY text handed to DataTable.Select.
-// Start: mono SqlServerStandIn.exe PORT [SCRIPT.sql ...], for example with 005_PFTaskObjects/Tasks.sql.
+// Start: mono SqlServerStandIn.exe PORT [SCRIPT.sql ...], for example with PFTaskObjects/Tasks.sql.
 using System;
 using System.Collections.Generic;
 using System.Data;
