@@ -119,11 +119,11 @@ namespace PFRandomDataProcessor {
         /// <param name="filePath"></param>
         /// <returns></returns>
         public static LocationSelectionCriteria LoadFromXmlFile(string filePath) {
-            XmlSerializer _xml = new XmlSerializer(typeof(LocationSelectionCriteria));
+            XmlSerializer xml = new XmlSerializer(typeof(LocationSelectionCriteria));
             // The using block closes the file even if Deserialize throws on malformed XML.
-            using (TextReader _txtReader = new StreamReader(filePath)) {
-                LocationSelectionCriteria _dataInputSettings = (LocationSelectionCriteria)_xml.Deserialize(_txtReader);
-                return _dataInputSettings;
+            using (TextReader txtReader = new StreamReader(filePath)) {
+                LocationSelectionCriteria criteria = (LocationSelectionCriteria)xml.Deserialize(txtReader);
+                return criteria;
             }
         }
         #endregion
@@ -361,18 +361,18 @@ namespace PFRandomDataProcessor {
         public static LocationSelectionCriteria LoadFromXmlString(string xmlString) {
             XmlSerializer mySerializer = new XmlSerializer(typeof(LocationSelectionCriteria));
             StringReader textReader = new StringReader(xmlString);
-            LocationSelectionCriteria pfDataGenerator =
+            LocationSelectionCriteria criteria =
                 (LocationSelectionCriteria)mySerializer.Deserialize(textReader);
             textReader.Close();
-            return pfDataGenerator;
+            return criteria;
         }
 
         public XmlDocument ToXmlDocument() {
-            XmlDocument _returnDoc = new XmlDocument();
+            XmlDocument returnDoc = new XmlDocument();
             // The object goes through a string and is parsed again, so any change to ToXmlString
             // output also changes this document.
-            _returnDoc.LoadXml(this.ToXmlString());
-            return _returnDoc;
+            returnDoc.LoadXml(this.ToXmlString());
+            return returnDoc;
         }
 
         #endregion

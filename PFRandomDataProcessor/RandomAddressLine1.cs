@@ -50,8 +50,8 @@ namespace PFRandomDataProcessor {
 		public static RandomAddressLine1 LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine1));
 			using (TextReader textReader = new StreamReader(filePath)) {
-				RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(textReader);
-				return thec;
+				RandomAddressLine1 obj = (RandomAddressLine1) deserializer.Deserialize(textReader);
+				return obj;
 			}
 		}
 
@@ -189,17 +189,17 @@ namespace PFRandomDataProcessor {
 		/// Excluding this type avoids endless recursion on self-typed fields.
 		/// </summary>
 		private bool UseFieldsToString(Type pType) {
-			bool usePropertyToString = false;
+			bool useFieldsToString = false;
 			if (pType.FullName != this.GetType().FullName) {
-				MethodInfo[] metia = pType.GetMethods();
-				foreach (MethodInfo mi in metia) {
+				MethodInfo[] methods = pType.GetMethods();
+				foreach (MethodInfo mi in methods) {
 					if (mi.Name == "FieldsToString") {
-						usePropertyToString = true;
+						useFieldsToString = true;
 						break;
 					}
 				}
 			}
-			return (usePropertyToString);
+			return (useFieldsToString);
 		}
 
 		/// <summary>
@@ -227,9 +227,9 @@ namespace PFRandomDataProcessor {
 		public static RandomAddressLine1 LoadFromXmlString(string xmlString) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine1));
 			StringReader strReader = new StringReader(xmlString);
-			RandomAddressLine1 thec = (RandomAddressLine1) deserializer.Deserialize(strReader);
+			RandomAddressLine1 obj = (RandomAddressLine1) deserializer.Deserialize(strReader);
 			strReader.Close();
-			return thec;
+			return obj;
 		}
 
 		/// <summary>

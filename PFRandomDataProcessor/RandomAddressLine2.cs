@@ -50,8 +50,8 @@ namespace PFRandomDataProcessor {
 		public static RandomAddressLine2 LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine2));
 			using (TextReader textReader = new StreamReader(filePath)) {
-				RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(textReader);
-				return thec;
+				RandomAddressLine2 obj = (RandomAddressLine2) deserializer.Deserialize(textReader);
+				return obj;
 			}
 		}
 
@@ -189,17 +189,17 @@ namespace PFRandomDataProcessor {
 		/// The self-type check prevents endless recursion.
 		/// </summary>
 		private bool UseFieldsToString(Type pType) {
-			bool usePropertyToString = false;
+			bool useFieldsToString = false;
 			if (pType.FullName != this.GetType().FullName) {
-				MethodInfo[] metia = pType.GetMethods();
-				foreach (MethodInfo mi in metia) {
+				MethodInfo[] methods = pType.GetMethods();
+				foreach (MethodInfo mi in methods) {
 					if (mi.Name == "FieldsToString") {
-						usePropertyToString = true;
+						useFieldsToString = true;
 						break;
 					}
 				}
 			}
-			return (usePropertyToString);
+			return (useFieldsToString);
 		}
 
 		/// <summary>
@@ -231,9 +231,9 @@ namespace PFRandomDataProcessor {
 		public static RandomAddressLine2 LoadFromXmlString(string xmlString) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomAddressLine2));
 			StringReader strReader = new StringReader(xmlString);
-			RandomAddressLine2 thec = (RandomAddressLine2) deserializer.Deserialize(strReader);
+			RandomAddressLine2 obj = (RandomAddressLine2) deserializer.Deserialize(strReader);
 			strReader.Close();
-			return thec;
+			return obj;
 		}
 
 		/// <summary>

@@ -55,8 +55,8 @@ namespace PFRandomDataProcessor {
 		public static RandomPersonDemographics LoadFromXmlFile(string filePath) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomPersonDemographics));
 			using (TextReader textReader = new StreamReader(filePath)) {
-				RandomPersonDemographics thec = (RandomPersonDemographics) deserializer.Deserialize(textReader);
-				return thec;
+				RandomPersonDemographics obj = (RandomPersonDemographics) deserializer.Deserialize(textReader);
+				return obj;
 			}
 		}
 
@@ -201,17 +201,17 @@ namespace PFRandomDataProcessor {
 		/// FieldsToString. The self-type check stops a field of this same type from recursing.
 		/// </summary>
 		private bool UseFieldsToString(Type pType) {
-			bool usePropertyToString = false;
+			bool useFieldsToString = false;
 			if (pType.FullName != this.GetType().FullName) {
-				MethodInfo[] metia = pType.GetMethods();
-				foreach (MethodInfo mi in metia) {
+				MethodInfo[] methods = pType.GetMethods();
+				foreach (MethodInfo mi in methods) {
 					if (mi.Name == "FieldsToString") {
-						usePropertyToString = true;
+						useFieldsToString = true;
 						break;
 					}
 				}
 			}
-			return (usePropertyToString);
+			return (useFieldsToString);
 		}
 
 		/// <summary>
@@ -241,9 +241,9 @@ namespace PFRandomDataProcessor {
 		public static RandomPersonDemographics LoadFromXmlString(string xmlString) {
 			XmlSerializer deserializer = new XmlSerializer(typeof (RandomPersonDemographics));
 			StringReader strReader = new StringReader(xmlString);
-			RandomPersonDemographics thec = (RandomPersonDemographics) deserializer.Deserialize(strReader);
+			RandomPersonDemographics obj = (RandomPersonDemographics) deserializer.Deserialize(strReader);
 			strReader.Close();
-			return thec;
+			return obj;
 		}
 
 		/// <summary>

@@ -578,8 +578,8 @@ namespace PFTaskObjects
             {
 
 
-                MethodInfo[] infos1 = pType.GetMethods();
-                foreach (MethodInfo methodInfo in infos1)
+                MethodInfo[] methods = pType.GetMethods();
+                foreach (MethodInfo methodInfo in methods)
                 {
                     if (methodInfo.Name == "FieldsToString")
                     {
