@@ -206,12 +206,10 @@ namespace PFRandomDataProcessor {
 		/// Invokes the parameterless FieldsToString on the instance by name and returns its text.
 		/// </summary>
 		private string GetFieldValues(object typeInstance) {
-			string s;
 			Type t = typeInstance.GetType();
 			MethodInfo mi = t.GetMethod("FieldsToString");
 			object o = mi.Invoke(typeInstance, null);
-			s = (string) o;
-			return (s);
+			return (string) o;
 		}
 
 		/// <summary>

@@ -219,12 +219,10 @@ namespace PFRandomDataProcessor {
 		/// text.
 		/// </summary>
 		private string GetFieldValues(object typeInstance) {
-			string s;
 			Type t = typeInstance.GetType();
 			MethodInfo mi = t.GetMethod("FieldsToString");
 			object o = mi.Invoke(typeInstance, null);
-			s = (string) o;
-			return (s);
+			return (string) o;
 		}
 
 		/// <summary>

@@ -271,7 +271,6 @@ namespace PFTaskObjects
                 // Closing the connection also closes a reader left open by an exception.
                 taskDatabase.CloseConnection();
             }
-            return;
         }
         public static PFTask LoadFromXmlFile(string filePath)
         {
